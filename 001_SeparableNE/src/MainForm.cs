@@ -39,7 +39,7 @@ namespace SeparableNE
             {
                 string filename = openFileDialog1.FileName;
                 dataFileBox.Text = filename;
-                MachineLearningElements.LoadProben1Data(filename, ref trainData, ref validData, ref testData);
+                MachineLearningElements.LoadProben1Data(filename, out trainData, out validData, out testData);
             }
         }
 
@@ -201,9 +201,8 @@ namespace SeparableNE
                         train.Iteration();
                         c++;
                     } while (c < epoch);
-                    // The label is the epoch count at the start of the block, so the first entry
-                    // reads 0 even after training.
-                    names.Add(String.Format("{0}:\t{1}", e * epoch, train.Error));
+                    // The label is the epoch count at the end of the block.
+                    names.Add(String.Format("{0}:\t{1}", (e + 1) * epoch, train.Error));
                     ResBox.Lines = names.ToArray();
                 }
 
@@ -357,11 +356,8 @@ namespace SeparableNE
                 } while (epoch < 50);
 
 
-                // This keeps the largest of the three errors, not their sum, before dividing by 3.
-                if (err < train.Error)
-                {
-                    err = (float)train.Error;
-                }
+                // The three errors are summed, then averaged below.
+                err += (float)train.Error;
             }
 
             return err / 3f;

@@ -77,7 +77,7 @@ namespace IxviDor.Molecules.MachineLearning
         public static float Product(float[] w, float[] x, float bias, float a)
         {
             int size = x.Length;
-            float result = 0.0f;
+            float result = 1.0f;
 
             for (int ii = 0; ii < size; ++ii)
             {
@@ -522,6 +522,13 @@ namespace IxviDor.Molecules.MachineLearning
         public override void Seed(List<TrainingSample> data, int clCount, float eps)
         {
             base.Seed(data, clCount, eps);
+
+            // The class priors are the seed samples' class frequencies
+            classCounts.Clear();
+            foreach (TrainingSample ts in data)
+            {
+                StructMath.Accumulate(ref classCounts, new Dictionary<int, int> { { ts.ClassID, 1 } });
+            }
 
             RecalculatePosteriors();
         }

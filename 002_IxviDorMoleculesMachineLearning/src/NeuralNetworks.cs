@@ -67,4 +67,88 @@ namespace IxviDor.Molecules.MachineLearning
             this.Output = ActivationFunction(weights.ToArray(), x, Bias, a);
         }
     }
+
+    /// <summary>
+    /// A feed-forward network of layers of nodes. A node of the first layer reads
+    /// its own input alone; a node of a later layer has one weight per node of
+    /// the layer before.
+    /// </summary>
+    [Serializable]
+    public class LayeredNeuralNetwork
+    {
+        private List<List<Node>> layers = new List<List<Node>>();
+
+        public int OutputsNumber { get { return layers[layers.Count - 1].Count; } }
+
+        public static LayeredNeuralNetwork CreateNetwork(NeuralNetProperties props)
+        {
+            Random rand = new Random();
+            LayeredNeuralNetwork net = new LayeredNeuralNetwork();
+
+            for (int ii = 0; ii < props.nodesNumber.Length; ++ii)
+            {
+                List<Node> layer = new List<Node>();
+                for (int jj = 0; jj < props.nodesNumber[ii]; ++jj)
+                {
+                    Node node = new Node();
+                    node.ActivationFunction = props.actFunctions[ii];
+                    node.InitWeights(ii == 0 ? 0 : props.nodesNumber[ii - 1], rand);
+                    layer.Add(node);
+                }
+                net.layers.Add(layer);
+            }
+
+            return net;
+        }
+
+        public int GetTotalConnectionsNumber()
+        {
+            return layers.Sum(layer => layer.Sum(node => node.Weights.Count));
+        }
+
+        /// <summary>
+        /// Writes the weights layer by layer, node by node, in the order GetTotalConnectionsNumber counts them.
+        /// </summary>
+        public void SetConnectionWeights(List<float> weights)
+        {
+            int k = 0;
+            foreach (Node node in layers.SelectMany(layer => layer))
+            {
+                node.Weights = weights.GetRange(k, node.Weights.Count);
+                k += node.Weights.Count;
+            }
+        }
+
+        public void Calculate(float[] x)
+        {
+            for (int jj = 0; jj < layers[0].Count; ++jj)
+            {
+                layers[0][jj].Calculate(new float[] { x[jj] });
+            }
+
+            for (int ii = 1; ii < layers.Count; ++ii)
+            {
+                float[] inputs = layers[ii - 1].Select(node => node.Output).ToArray();
+                foreach (Node node in layers[ii])
+                {
+                    node.Calculate(inputs);
+                }
+            }
+        }
+
+        public void GetOutputs(ref List<float> outputs)
+        {
+            if (outputs == null)
+            {
+                outputs = new List<float>();
+            }
+            outputs.Clear();
+            outputs.AddRange(layers[layers.Count - 1].Select(node => node.Output));
+        }
+
+        public void Save(string filename)
+        {
+            FileIO.Serialize(filename, this);
+        }
+    }
 }
