@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using IxviDor.Atomics;
 using IxviDor.Molecules;
 using IxviDor.Molecules.MachineLearning;
@@ -52,6 +53,8 @@ namespace Tests
             Assert.Equal(1, loo.KValue % 2);
             Assert.Equal(loo.KValue, loaded.KValue);
             Assert.Equal(0f, TestError(test, loaded.Recognize));
+            FileIO.Serialize(file, new List<string> { "not a classifier" });
+            Assert.Throws<SerializationException>(() => loaded.Load(file));
         }
 
         [Fact]
@@ -71,6 +74,13 @@ namespace Tests
             Assert.Equal(0f, TestError(test, obj => bayes.Recognize(obj, eps)));
             Assert.Equal(0f, TestError(test, obj => loaded.Recognize(obj, eps)));
             Assert.Equal(-1, loaded.Recognize(new float[,] { { 9, 9, 9, 9 } }, eps));
+
+            // Class 0 at 0.4 and 0.8, class 1 at 1, two of them learnt by updates: at 0.8 the
+            // posteriors favour class 0 where the averaged counts tie.
+            List<TrainingSample> line = new[] { 0.4f, 1f, 0.8f }.Select(x => new TrainingSample { Data = new float[,] { { x } }, ClassID = x < 1 ? 0 : 1 }).ToList();
+            ProbabilisticBayesianClassifier bayesOnLine = new ProbabilisticBayesianClassifier();
+            bayesOnLine.Train(line, 0.5f, new Random(1), 0.5f);
+            Assert.Equal(0, bayesOnLine.Recognize(new float[,] { { 0.8f } }, 0.5f));
         }
 
         [Fact]

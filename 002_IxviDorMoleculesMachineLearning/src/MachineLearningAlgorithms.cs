@@ -119,6 +119,42 @@ namespace IxviDor.Molecules.MachineLearning
         #endregion // Functions
     }
 
+    /// <summary>
+    /// Binds only the types that a saved classifier holds, so that loading a file creates no
+    /// object of any other type.
+    /// </summary>
+    internal class ClassifierBinder : SerializationBinder
+    {
+        private static readonly Type[] genericTypes =
+        {
+            typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>),
+            EqualityComparer<int>.Default.GetType().GetGenericTypeDefinition()
+        };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName, true);
+            if (!IsAllowed(type))
+            {
+                throw new SerializationException("A classifier file may not hold " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsAllowed(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsAllowed(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                return genericTypes.Contains(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsAllowed);
+            }
+            return type.IsPrimitive || type.Assembly == typeof(ClassifierBinder).Assembly;
+        }
+    }
+
     [Serializable]
     public class KnnClassifier
     {
@@ -205,26 +241,27 @@ namespace IxviDor.Molecules.MachineLearning
         {
             IFormatter formatter = new BinaryFormatter();
 
-            Stream stream = new FileStream(filename,
-                                            FileMode.Create,
-                                            FileAccess.Write,
-                                            FileShare.None);
-
-            formatter.Serialize(stream, this);
-            stream.Close();
+            using (Stream stream = new FileStream(filename,
+                                                  FileMode.Create,
+                                                  FileAccess.Write,
+                                                  FileShare.None))
+            {
+                formatter.Serialize(stream, this);
+            }
         }
 
         public virtual void Load(string filename)
         {
-            IFormatter formatter = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter { Binder = new ClassifierBinder() };
 
-            Stream stream = new FileStream(filename,
-                                            FileMode.Open,
-                                            FileAccess.Read,
-                                            FileShare.None);
-
-            KnnClassifier h = (KnnClassifier)formatter.Deserialize(stream);
-            stream.Close();
+            KnnClassifier h;
+            using (Stream stream = new FileStream(filename,
+                                                  FileMode.Open,
+                                                  FileAccess.Read,
+                                                  FileShare.None))
+            {
+                h = (KnnClassifier)formatter.Deserialize(stream);
+            }
 
             this.kValue = h.kValue;
             this.tData = new List<TrainingSample>();
@@ -428,15 +465,16 @@ namespace IxviDor.Molecules.MachineLearning
 
         public virtual void Load(string filename)
         {
-            IFormatter formatter = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter { Binder = new ClassifierBinder() };
 
-            Stream stream = new FileStream(filename,
-                                            FileMode.Open,
-                                            FileAccess.Read,
-                                            FileShare.None);
-
-            ProbabilisticClassifier h = (ProbabilisticClassifier)formatter.Deserialize(stream);
-            stream.Close();
+            ProbabilisticClassifier h;
+            using (Stream stream = new FileStream(filename,
+                                                  FileMode.Open,
+                                                  FileAccess.Read,
+                                                  FileShare.None))
+            {
+                h = (ProbabilisticClassifier)formatter.Deserialize(stream);
+            }
 
             this.tData = new List<VectorProb>();
 
@@ -448,7 +486,7 @@ namespace IxviDor.Molecules.MachineLearning
                 }
             }
 
-            this.classCount = tData.Count > 0 ? tData[0].counts.Count : -1;
+            this.classCount = tData.Count > 0 ? MachineLearningElements.SumCounts(tData).Count : -1;
         }
     }
 
@@ -523,13 +561,21 @@ namespace IxviDor.Molecules.MachineLearning
         {
             base.Seed(data, clCount, eps);
 
-            // The class priors are the seed samples' class frequencies
+            // The class priors are the class frequencies of the seed and of each later update
             classCounts.Clear();
             foreach (TrainingSample ts in data)
             {
                 StructMath.Accumulate(ref classCounts, new Dictionary<int, int> { { ts.ClassID, 1 } });
             }
 
+            RecalculatePosteriors();
+        }
+
+        public override void Update(TrainingSample sample, int clCount, float eps)
+        {
+            base.Update(sample, clCount, eps);
+
+            StructMath.Accumulate(ref classCounts, new Dictionary<int, int> { { sample.ClassID, 1 } });
             RecalculatePosteriors();
         }
 
@@ -579,7 +625,7 @@ namespace IxviDor.Molecules.MachineLearning
             Dictionary<int, float> resultProbs = new Dictionary<int, float>();
 
             // For each row, find all vector pairs in training data.
-            // Then count frequencey of each class and update "votes".
+            // Then sum the posterior probability of each class.
             foreach (float[] v in rows)
             {
                 List<VectorProb> vptmp = FindAllVectorPairs(v, eps);
@@ -587,7 +633,7 @@ namespace IxviDor.Molecules.MachineLearning
 
                 if (!avp.IsEmpty())
                 {
-                    foreach (var kvp in avp.counts)
+                    foreach (var kvp in avp.probs)
                     {
                         if (!resultProbs.ContainsKey(kvp.Key))
                         {
@@ -727,26 +773,27 @@ namespace IxviDor.Molecules.MachineLearning
         {
             IFormatter formatter = new BinaryFormatter();
 
-            Stream stream = new FileStream(filename,
-                                            FileMode.Create,
-                                            FileAccess.Write,
-                                            FileShare.None);
-
-            formatter.Serialize(stream, this);
-            stream.Close();
+            using (Stream stream = new FileStream(filename,
+                                                  FileMode.Create,
+                                                  FileAccess.Write,
+                                                  FileShare.None))
+            {
+                formatter.Serialize(stream, this);
+            }
         }
 
         public override void Load(string filename)
         {
-            IFormatter formatter = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter { Binder = new ClassifierBinder() };
 
-            Stream stream = new FileStream(filename,
-                                            FileMode.Open,
-                                            FileAccess.Read,
-                                            FileShare.None);
-
-            KnnLooClassifier h = (KnnLooClassifier)formatter.Deserialize(stream);
-            stream.Close();
+            KnnLooClassifier h;
+            using (Stream stream = new FileStream(filename,
+                                                  FileMode.Open,
+                                                  FileAccess.Read,
+                                                  FileShare.None))
+            {
+                h = (KnnLooClassifier)formatter.Deserialize(stream);
+            }
 
             this.kValue = h.kValue;
             this.tData = new List<TrainingSample>();
