@@ -63,46 +63,46 @@ namespace SeparableNE
             int outputsNumber = (int)((decimal)inputsNumber * AlphaNumeric.Value);
 
             List<Stats> rnet2stats = new List<Stats>();
-            StreamWriter w = new StreamWriter("ne.log");
-            w.WriteLine(String.Format("Data file:\t{0}", dataFileBox.Text));
-            // Ten independent neuroevolution runs, each with a fresh net1 and a fresh second-stage
-            // evaluation, so ne.log holds ten fitness histories.
-            for (int i = 0; i < 10; i++)
+            using (StreamWriter w = new StreamWriter("ne.log"))
             {
-                net1 = CreateNetwork1(inputsNumber, outputsNumber);
+                w.WriteLine(String.Format("Data file:\t{0}", dataFileBox.Text));
+                // Ten independent neuroevolution runs, each with a fresh net1 and a fresh second-stage
+                // evaluation, so ne.log holds ten fitness histories.
+                for (int i = 0; i < 10; i++)
+                {
+                    net1 = CreateNetwork1(inputsNumber, outputsNumber);
 
-                ne = new NeuroEvolutionaryAlgorithm();
+                    ne = new NeuroEvolutionaryAlgorithm();
 
-                EAParameters ps = eaPropertiesControl1.Parameters;
-                // The genome length must equal net1's connection count, since each individual's
-                // genes are written straight into its weights.
-                ps.IndividualSize = net1.GetTotalConnectionsNumber();
-                ne.FitnessFunction = FitnessFunctionCorrelation;
-                ne.NeuralNetwork = net1;
+                    EAParameters ps = eaPropertiesControl1.Parameters;
+                    // The genome length must equal net1's connection count, since each individual's
+                    // genes are written straight into its weights.
+                    ps.IndividualSize = net1.GetTotalConnectionsNumber();
+                    ne.FitnessFunction = FitnessFunctionCorrelation;
+                    ne.NeuralNetwork = net1;
 
-                ne.Run(ps);
+                    ne.Run(ps);
 
-                var st = ne.FitnessStats;
+                    var st = ne.FitnessStats;
 
-                w.WriteLine(String.Format("NE run #{0}", i + 1));
-                FileIO.WriteStatsNumerate(w, st, true);
-                w.WriteLine();
+                    w.WriteLine(String.Format("NE run #{0}", i + 1));
+                    FileIO.WriteStatsNumerate(w, st, true);
+                    w.WriteLine();
 
-                // The best weights are reloaded before saving and before TrainAnn2, because the
-                // fitness function leaves whatever individual it evaluated last in net1.
-                ne.NeuralNetwork.SetConnectionWeights(ne.BestIndividual.Genes);
-                // Each run overwrites net1.nn, so only the last run's network survives on disk.
-                ne.NeuralNetwork.Save("net1.nn");
-                net1 = ne.NeuralNetwork;
+                    // The best weights are reloaded before saving and before TrainAnn2, because the
+                    // fitness function leaves whatever individual it evaluated last in net1.
+                    ne.NeuralNetwork.SetConnectionWeights(ne.BestIndividual.Genes);
+                    // Each run overwrites net1.nn, so only the last run's network survives on disk.
+                    ne.NeuralNetwork.Save("net1.nn");
+                    net1 = ne.NeuralNetwork;
 
-                Stats rs = TrainAnn2();
-                rnet2stats.Add(rs);
+                    Stats rs = TrainAnn2();
+                    rnet2stats.Add(rs);
+                }
+
+                w.WriteLine("Neural network #2 training results.");
+                FileIO.WriteStatsNumerate(w, rnet2stats, true);
             }
-
-            w.WriteLine("Neural network #2 training results.");
-            FileIO.WriteStatsNumerate(w, rnet2stats, true);
-
-            w.Close();
         }
 
         private bool ValidateData()

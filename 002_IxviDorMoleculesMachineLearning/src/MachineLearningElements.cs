@@ -232,69 +232,74 @@ namespace IxviDor.Molecules.MachineLearning
             CultureInfo currentCultureInfo = (CultureInfo)Thread.CurrentThread.CurrentCulture.Clone();
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             
-            using (StreamReader sr = new StreamReader(filename))
+            try
             {
-                // Parsing headers of file
-                string line = sr.ReadLine();
-                int index = line.IndexOf('=') + 1;
-                inputs += int.Parse(line.Substring(index));
-                line = sr.ReadLine();
-                index = line.IndexOf('=') + 1;
-                inputs += int.Parse(line.Substring(index));
-
-                line = sr.ReadLine();
-                index = line.IndexOf('=') + 1;
-                outputs += int.Parse(line.Substring(index));
-                line = sr.ReadLine();
-                index = line.IndexOf('=') + 1;
-                outputs += int.Parse(line.Substring(index));
-
-                line = sr.ReadLine();
-                index = line.IndexOf('=') + 1;
-                int ftNum = int.Parse(line.Substring(index));
-                line = sr.ReadLine();
-                index = line.IndexOf('=') + 1;
-                int fvNum = int.Parse(line.Substring(index));
-                line = sr.ReadLine();
-                index = line.IndexOf('=') + 1;
-                int fttNum = int.Parse(line.Substring(index));
-
-                // Loading the training data file
-                trainData = new List<TrainingSample>();
-                int count = ftNum;
-                char[] splitters = new char[] { ' ', '\t', '\n' };
-                for (int ii = 0; ii < count; ++ii)
+                using (StreamReader sr = new StreamReader(filename))
                 {
+                    // Parsing headers of file
+                    string line = sr.ReadLine();
+                    int index = line.IndexOf('=') + 1;
+                    inputs += int.Parse(line.Substring(index));
                     line = sr.ReadLine();
-                    string[] ll = line.Split(splitters);
-                    float[] vector = VectorMath.CreateFromStringsArray(ll);
-                    trainData.Add(CreateTrainingSample(vector, inputs, outputs));
-                }
+                    index = line.IndexOf('=') + 1;
+                    inputs += int.Parse(line.Substring(index));
 
-                // Loading the validation data file
-                validData = new List<TrainingSample>();
-                count = fvNum;
-                for (int ii = 0; ii < count; ++ii)
-                {
                     line = sr.ReadLine();
-                    string[] ll = line.Split(splitters);
-                    float[] vector = VectorMath.CreateFromStringsArray(ll);
-                    validData.Add(CreateTrainingSample(vector, inputs, outputs));
-                }
+                    index = line.IndexOf('=') + 1;
+                    outputs += int.Parse(line.Substring(index));
+                    line = sr.ReadLine();
+                    index = line.IndexOf('=') + 1;
+                    outputs += int.Parse(line.Substring(index));
 
-                // Loading the testing data file
-                testData = new List<TrainingSample>();
-                count = fttNum;
-                for (int ii = 0; ii < count; ++ii)
-                {
                     line = sr.ReadLine();
-                    string[] ll = line.Split(splitters);
-                    float[] vector = VectorMath.CreateFromStringsArray(ll);
-                    testData.Add(CreateTrainingSample(vector, inputs, outputs));
+                    index = line.IndexOf('=') + 1;
+                    int ftNum = int.Parse(line.Substring(index));
+                    line = sr.ReadLine();
+                    index = line.IndexOf('=') + 1;
+                    int fvNum = int.Parse(line.Substring(index));
+                    line = sr.ReadLine();
+                    index = line.IndexOf('=') + 1;
+                    int fttNum = int.Parse(line.Substring(index));
+
+                    // Loading the training data file
+                    trainData = new List<TrainingSample>();
+                    int count = ftNum;
+                    char[] splitters = new char[] { ' ', '\t', '\n' };
+                    for (int ii = 0; ii < count; ++ii)
+                    {
+                        line = sr.ReadLine();
+                        string[] ll = line.Split(splitters);
+                        float[] vector = VectorMath.CreateFromStringsArray(ll);
+                        trainData.Add(CreateTrainingSample(vector, inputs, outputs));
+                    }
+
+                    // Loading the validation data file
+                    validData = new List<TrainingSample>();
+                    count = fvNum;
+                    for (int ii = 0; ii < count; ++ii)
+                    {
+                        line = sr.ReadLine();
+                        string[] ll = line.Split(splitters);
+                        float[] vector = VectorMath.CreateFromStringsArray(ll);
+                        validData.Add(CreateTrainingSample(vector, inputs, outputs));
+                    }
+
+                    // Loading the testing data file
+                    testData = new List<TrainingSample>();
+                    count = fttNum;
+                    for (int ii = 0; ii < count; ++ii)
+                    {
+                        line = sr.ReadLine();
+                        string[] ll = line.Split(splitters);
+                        float[] vector = VectorMath.CreateFromStringsArray(ll);
+                        testData.Add(CreateTrainingSample(vector, inputs, outputs));
+                    }
                 }
             }
-
-            Thread.CurrentThread.CurrentCulture = currentCultureInfo;
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = currentCultureInfo;
+            }
         }
     } // MachineLearningElements class
 }
