@@ -38,9 +38,8 @@ namespace IxviDor.Molecules.MachineLearning
         {
             float result = 0.0f;
 
-            foreach (float xi in v)
+            foreach (float x in v)
             {
-                float x = (float)xi;
                 result += x * x;
             }
 
@@ -283,23 +282,23 @@ namespace IxviDor.Molecules.MachineLearning
     {
         public override int GetWinningClassId(List<float> dists, List<int> clIds, int curK, int clCount)
         {
-            float[] medianDists = new float[classCount];
+            float[] classWeights = new float[classCount];
 
             // Sum all weights so we may normalize it later
             for (int jj = 0; jj < curK; ++jj)
             {
-                medianDists[clIds[jj]] += (float)Math.Exp(-dists[jj]);
+                classWeights[clIds[jj]] += (float)Math.Exp(-dists[jj]);
             }
 
             int maxProbIndex = 0;
-            float maxProb = medianDists[0];
-            for (int ii = 1; ii < medianDists.Length; ++ii)
+            float maxProb = classWeights[0];
+            for (int ii = 1; ii < classWeights.Length; ++ii)
             {
                 // Choose the most probable one
-                if (maxProb < medianDists[ii])
+                if (maxProb < classWeights[ii])
                 {
                     maxProbIndex = ii;
-                    maxProb = medianDists[ii];
+                    maxProb = classWeights[ii];
                 }
             }
 
@@ -356,14 +355,14 @@ namespace IxviDor.Molecules.MachineLearning
         {
             foreach (float[] srow in rows)
             {
-                List<VectorProb> tt =
+                List<VectorProb> similar =
                     MachineLearningElements.GetSimilarVectorProbEntries(vprobs,
                                                                         srow,
                                                                         VectorMath.MaxAbsDistance,
                                                                         eps);
                 // Test the training data for similar enough vector according threshold epsilon.
                 // If there is no similar enough vector, innitialize myself with current one.
-                if (tt.Count == 0)
+                if (similar.Count == 0)
                 {
                     // Add vector
                     VectorProb vp = new VectorProb();
@@ -374,19 +373,19 @@ namespace IxviDor.Molecules.MachineLearning
                 else // Similar vector(s) found
                 {
                     // Average all similar items
-                    VectorProb ayy = MachineLearningElements.Average(tt);
+                    VectorProb average = MachineLearningElements.Average(similar);
 
                     // Increment classId frequency
-                    if (ayy.counts.ContainsKey(classId))
+                    if (average.counts.ContainsKey(classId))
                     {
-                        ayy.counts[classId] += 1;
+                        average.counts[classId] += 1;
                     }
                     else
                     {
-                        ayy.counts.Add(classId, 1);
+                        average.counts.Add(classId, 1);
                     }
 
-                    tData.Add(ayy);
+                    tData.Add(average);
                 }
             }
         }
@@ -640,7 +639,7 @@ namespace IxviDor.Molecules.MachineLearning
                             resultProbs.Add(kvp.Key, 0.0f);
                         }
 
-                        resultProbs[kvp.Key] += (float)(kvp.Value);
+                        resultProbs[kvp.Key] += kvp.Value;
                     }
                 }
             }

@@ -26,13 +26,13 @@ namespace IxviDor.Molecules.MachineLearning
             votes.Keys.CopyTo(keys, 0);
 
             // Find max
-            int winnerClId = VectorMath.Max(vs);
+            int winnerVotes = VectorMath.Max(vs);
 
             // Search all frequencies
-            int numWinnerVotes = VectorMath.Calculate(vs, winnerClId);
+            int numWinnerVotes = VectorMath.Calculate(vs, winnerVotes);
             if (numWinnerVotes == 1) // We have a clear winner
             {
-                int j = VectorMath.FirstIndexOf(vs, winnerClId);
+                int j = VectorMath.FirstIndexOf(vs, winnerVotes);
                 return keys[j];
             }
             else
@@ -119,8 +119,7 @@ namespace IxviDor.Molecules.MachineLearning
 
         public static int CalculateClasses(TrainingSample[] data)
         {
-            IList<int> classIds = GetDifferentClassesIds(data);
-            return classIds.Count;
+            return GetDifferentClassesIds(data).Count;
         }
 
         public static IList<int> GetDifferentClassesIds(TrainingSample[] data)
@@ -154,8 +153,8 @@ namespace IxviDor.Molecules.MachineLearning
                 sample.Response[0, ii] = v[j++];
             }
 
-            float[] cr = sample.Response.GetRow(0);
-            sample.ClassID = VectorMath.FirstIndexOf(cr, 1.0f);
+            float[] response = sample.Response.GetRow(0);
+            sample.ClassID = VectorMath.FirstIndexOf(response, 1.0f);
 
             return sample;
         }
@@ -253,45 +252,45 @@ namespace IxviDor.Molecules.MachineLearning
 
                     line = sr.ReadLine();
                     index = line.IndexOf('=') + 1;
-                    int ftNum = int.Parse(line.Substring(index));
+                    int trainCount = int.Parse(line.Substring(index));
                     line = sr.ReadLine();
                     index = line.IndexOf('=') + 1;
-                    int fvNum = int.Parse(line.Substring(index));
+                    int validCount = int.Parse(line.Substring(index));
                     line = sr.ReadLine();
                     index = line.IndexOf('=') + 1;
-                    int fttNum = int.Parse(line.Substring(index));
+                    int testCount = int.Parse(line.Substring(index));
 
                     // Loading the training data file
                     trainData = new List<TrainingSample>();
-                    int count = ftNum;
+                    int count = trainCount;
                     char[] splitters = new char[] { ' ', '\t', '\n' };
                     for (int ii = 0; ii < count; ++ii)
                     {
                         line = sr.ReadLine();
-                        string[] ll = line.Split(splitters);
-                        float[] vector = VectorMath.CreateFromStringsArray(ll);
+                        string[] fields = line.Split(splitters);
+                        float[] vector = VectorMath.CreateFromStringsArray(fields);
                         trainData.Add(CreateTrainingSample(vector, inputs, outputs));
                     }
 
                     // Loading the validation data file
                     validData = new List<TrainingSample>();
-                    count = fvNum;
+                    count = validCount;
                     for (int ii = 0; ii < count; ++ii)
                     {
                         line = sr.ReadLine();
-                        string[] ll = line.Split(splitters);
-                        float[] vector = VectorMath.CreateFromStringsArray(ll);
+                        string[] fields = line.Split(splitters);
+                        float[] vector = VectorMath.CreateFromStringsArray(fields);
                         validData.Add(CreateTrainingSample(vector, inputs, outputs));
                     }
 
                     // Loading the testing data file
                     testData = new List<TrainingSample>();
-                    count = fttNum;
+                    count = testCount;
                     for (int ii = 0; ii < count; ++ii)
                     {
                         line = sr.ReadLine();
-                        string[] ll = line.Split(splitters);
-                        float[] vector = VectorMath.CreateFromStringsArray(ll);
+                        string[] fields = line.Split(splitters);
+                        float[] vector = VectorMath.CreateFromStringsArray(fields);
                         testData.Add(CreateTrainingSample(vector, inputs, outputs));
                     }
                 }
