@@ -44,7 +44,7 @@ namespace SeparableNE
         }
 
         LayeredNeuralNetwork net1;
-        Encog.Neural.Networks.BasicNetwork net2;
+        BasicNetwork net2;
         NeuroEvolutionaryAlgorithm ne;
 
         private void TrainBtn_Click(object sender, EventArgs e)
@@ -60,7 +60,7 @@ namespace SeparableNE
             // Alpha scales the hidden and output width of net1, e.g. 8 inputs at alpha 0.5 give
             // (int)4.0 = 4 outputs. The cast truncates, so small inputs with small alpha can reach
             // zero.
-            int outputsNumber = (int)((decimal)inputsNumber * AlphaNumeric.Value);
+            int outputsNumber = (int)(inputsNumber * AlphaNumeric.Value);
 
             List<Stats> rnet2stats = new List<Stats>();
             using (StreamWriter w = new StreamWriter("ne.log"))
@@ -136,8 +136,7 @@ namespace SeparableNE
             nnProps.actFunctions[1] = ActivationFunctions.Sigmoid;
             nnProps.actFunctions[2] = ActivationFunctions.Sigmoid;
 
-            LayeredNeuralNetwork net = LayeredNeuralNetwork.CreateNetwork(nnProps);
-            return net;
+            return LayeredNeuralNetwork.CreateNetwork(nnProps);
         }
 
         /// <summary>
@@ -146,8 +145,7 @@ namespace SeparableNE
         /// </summary>
         private static BasicNetwork CreateNetworkEncog(int inputsNumber, int outputsNumber)
         {
-            Encog.Neural.Networks.BasicNetwork net =
-                new BasicNetwork();
+            BasicNetwork net = new BasicNetwork();
             net.AddLayer(new BasicLayer(new ActivationSigmoid(), true, inputsNumber));
             net.AddLayer(new BasicLayer(new ActivationSigmoid(), true, outputsNumber));
             net.Structure.FinalizeStructure();
@@ -177,16 +175,16 @@ namespace SeparableNE
                 net1.GetOutputs(ref output);
                 double[] convertedOutput = output.ToArray().ConvertToDoubles();
 
-                float[] fInput = trainData[i].Response.GetRow(0);
-                double[] input = fInput.ConvertToDoubles();
-                trainingSet.Add(new BasicNeuralData(convertedOutput), new BasicNeuralData(input));
+                float[] response = trainData[i].Response.GetRow(0);
+                double[] ideal = response.ConvertToDoubles();
+                trainingSet.Add(new BasicNeuralData(convertedOutput), new BasicNeuralData(ideal));
             }
 
-            List<String> names = new List<string>();
+            List<String> lines = new List<string>();
             List<float> errors = new List<float>();
             for (int i = 0; i < 10; i++)
             {
-                names.Add(String.Format("Run #:\t{0}", i + 1));
+                lines.Add(String.Format("Run #:\t{0}", i + 1));
 
                 net2 = CreateNetworkEncog(net1.OutputsNumber, trainData[0].Response.Length);
                 ITrain train = new ResilientPropagation(net2, trainingSet);
@@ -202,22 +200,22 @@ namespace SeparableNE
                         c++;
                     } while (c < epoch);
                     // The label is the epoch count at the end of the block.
-                    names.Add(String.Format("{0}:\t{1}", (e + 1) * epoch, train.Error));
-                    ResBox.Lines = names.ToArray();
+                    lines.Add(String.Format("{0}:\t{1}", (e + 1) * epoch, train.Error));
+                    ResBox.Lines = lines.ToArray();
                 }
 
                 float err = this.TestCombinedNetwork();
                 errors.Add(err);
 
-                names.Add(String.Format("Error rate:\t{0}", err));
-                names.Add("");
+                lines.Add(String.Format("Error rate:\t{0}", err));
+                lines.Add("");
 
             }
             Stats rs = errors.ToArray().CalculateStats();
-            names.Add(rs.GetStatsString());
-            names.Add("");
+            lines.Add(rs.GetStatsString());
+            lines.Add("");
 
-            ResBox.Lines = names.ToArray();
+            ResBox.Lines = lines.ToArray();
 
             String filename = "results_" + DateTime.Now.ToShortDateString() + "_" + DateTime.Now.ToLongTimeString() + "_.log";
             // Colons and slashes from the date and time text are replaced so the name is usable as
@@ -236,9 +234,9 @@ namespace SeparableNE
                 w.WriteLine("");
                 w.WriteLine("");
 
-                foreach (var n in names)
+                foreach (var line in lines)
                 {
-                    w.WriteLine(n);
+                    w.WriteLine(line);
                 }
             }
 
@@ -310,9 +308,7 @@ namespace SeparableNE
 
             float[,] absMatrix = corrMatrix.Abs();
 
-            float fitness = absMatrix.Mean();
-
-            return fitness;
+            return absMatrix.Mean();
         }
 
         /// <summary>
@@ -335,9 +331,9 @@ namespace SeparableNE
                 List<float> output = null;
                 net1.GetOutputs(ref output);
                 double[] convOutput = output.ToArray().ConvertToDoubles();
-                float[] rs = trainData[i].Response.GetRow(0);
-                double[] ds = rs.ConvertToDoubles();
-                trainingSet.Add(new BasicNeuralData(convOutput), new BasicNeuralData(ds));
+                float[] response = trainData[i].Response.GetRow(0);
+                double[] ideal = response.ConvertToDoubles();
+                trainingSet.Add(new BasicNeuralData(convOutput), new BasicNeuralData(ideal));
             }
 
             float err = 0f;
